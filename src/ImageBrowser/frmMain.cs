@@ -1295,7 +1295,7 @@ namespace ImageBrowser
 		private ImageProcessingWizard.ZenvatecForm.FileOrFolderInfo CountFiles(string path, bool bRecursive)
 		{
 			ImageProcessingWizard.ZenvatecForm.FileOrFolderInfo fi = new ImageProcessingWizard.ZenvatecForm.FileOrFolderInfo(
-				bRecursive ? ImageProcessingWizard.ZenvatecForm.FileOrFolder.RecursiveFolder : ImageProcessingWizard.ZenvatecForm.FileOrFolder.Folder, 
+				bRecursive ? ImageProcessingWizard.ZenvatecForm.FileOrFolder.Recursive : ImageProcessingWizard.ZenvatecForm.FileOrFolder.Folder, 
 				0, 0, 0, new Size(0, 0));
 			if(path != "")
 			{
