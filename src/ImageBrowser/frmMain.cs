@@ -795,8 +795,9 @@ namespace ImageBrowser
 			} 
 			finally
 			{
-				// Both images are disposed on every path, including when loading or adding fails.
-				if (imageResized != null)
+				// The image list keeps the thumbnail it was given and draws it later, so the
+				// thumbnail is disposed only when it was not added. The original is always disposed.
+				if (imageResized != null && iRet == -1)
 				{
 					imageResized.Dispose();
 				}
@@ -898,10 +899,12 @@ namespace ImageBrowser
 			// created.
 			try
 			{
+				// Graphics cannot draw on an indexed format, such as a GIF's, so those get 32 bits.
+				System.Drawing.Imaging.PixelFormat pf = ((srcImage.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0) ? System.Drawing.Imaging.PixelFormat.Format32bppArgb : srcImage.PixelFormat;
 				if(bCenter)
-					dstImage = new Bitmap(newSize.Width, newSize.Height, srcImage.PixelFormat);
+					dstImage = new Bitmap(newSize.Width, newSize.Height, pf);
 				else
-					dstImage = new Bitmap(sizeDst.Width, sizeDst.Height, srcImage.PixelFormat);
+					dstImage = new Bitmap(sizeDst.Width, sizeDst.Height, pf);
 				gr = Graphics.FromImage(dstImage);
 				gr.SmoothingMode = SmoothingMode.HighQuality;
 				gr.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -1511,6 +1514,7 @@ namespace ImageBrowser
 
 		private void menuHelpIndex_Click(object sender, System.EventArgs e)
 		{
+			ImageProcessingWizard.ZenvatecForm.NavigateToHomeUrl();
 		}
 
 		private void menuHelpAbout_Click(object sender, System.EventArgs e)

@@ -32,6 +32,7 @@ public abstract class UiTest : IDisposable
 	readonly List<(Func<bool> when, Action then)> hooks = new();
 	readonly HashSet<Form> answered = new();
 	readonly System.Windows.Forms.Timer timer = new() { Interval = 20 };
+	readonly Control invoker = new();
 	Exception failure;
 
 	static UiTest()
@@ -44,6 +45,7 @@ public abstract class UiTest : IDisposable
 		Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Sample Vendor's zenvatec", false);
 		Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Image Processing Wizard", false);
 		Directory.CreateDirectory(Dir);
+		invoker.CreateControl();
 		timer.Tick += Tick;
 		timer.Start();
 	}
@@ -51,6 +53,7 @@ public abstract class UiTest : IDisposable
 	public virtual void Dispose()
 	{
 		timer.Dispose();
+		invoker.Dispose();
 		foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 			f.Dispose();
 		Directory.Delete(Dir, true);
@@ -104,8 +107,7 @@ public abstract class UiTest : IDisposable
 	/// <summary>Runs act from the message queue, outside the timer's tick, keeping its failure.</summary>
 	void Later(Action act)
 	{
-		Form any = Application.OpenForms.Cast<Form>().First(f => f.IsHandleCreated);
-		any.BeginInvoke(new MethodInvoker(() =>
+		invoker.BeginInvoke(new MethodInvoker(() =>
 		{
 			try { act(); }
 			catch (Exception ex) { failure ??= ex; }
@@ -197,6 +199,25 @@ public abstract class UiTest : IDisposable
 			b.Save(path, format);
 		}
 		return path;
+	}
+
+	protected static bool Near(Color a, Color b) =>
+		Math.Abs(a.R - b.R) < 40 && Math.Abs(a.G - b.G) < 40 && Math.Abs(a.B - b.B) < 40;
+
+	protected static Color Center(Image image) =>
+		((Bitmap)image).GetPixel(image.Width / 2, image.Height / 2);
+
+	/// <summary>Selects a folder in the main window's tree, as a user opens it node by node.</summary>
+	protected static void SelectFolder(frmMain main, string path)
+	{
+		TreeView tree = Get<TreeView>(main, "treeFolders");
+		TreeNode node = tree.Nodes[0];
+		foreach (string part in path.Split('/').Where(p => p != ""))
+		{
+			node.Expand();
+			node = node.Nodes.Cast<TreeNode>().First(n => n.Text == part);
+		}
+		tree.SelectedNode = node;
 	}
 
 	/// <summary>The main window as Main opens it, shown, with the reminder its tree brings closed.</summary>
