@@ -899,12 +899,12 @@ namespace ImageBrowser
 			// created.
 			try
 			{
-				// Graphics cannot draw on an indexed format, such as a GIF's, so those get 32 bits.
-				System.Drawing.Imaging.PixelFormat pf = ((srcImage.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0) ? System.Drawing.Imaging.PixelFormat.Format32bppArgb : srcImage.PixelFormat;
+				// Always 32-bit ARGB: Graphics cannot draw on an indexed format, such as a GIF's, and
+				// Mono leaves a 24-bit bitmap made here blank on the screen.
 				if(bCenter)
-					dstImage = new Bitmap(newSize.Width, newSize.Height, pf);
+					dstImage = new Bitmap(newSize.Width, newSize.Height);
 				else
-					dstImage = new Bitmap(sizeDst.Width, sizeDst.Height, pf);
+					dstImage = new Bitmap(sizeDst.Width, sizeDst.Height);
 				gr = Graphics.FromImage(dstImage);
 				gr.SmoothingMode = SmoothingMode.HighQuality;
 				gr.InterpolationMode = InterpolationMode.HighQualityBicubic;

@@ -65,15 +65,14 @@ public class MainWindowTests : UiTest
 	[Fact]
 	public void M15_Registration_stores_email_and_key_and_a_key_the_vendor_did_not_issue_keeps_the_reminder()
 	{
-		frmMain main = new frmMain();
 		NagAnswers.Enqueue(reg =>
 		{
 			Controls<TextBox>(reg).First(t => t.Name == "txtEmail").Text = "user@example.com";
 			Controls<TextBox>(reg).First(t => t.Name == "txtKey").Text = "ABCD-EFGH-1234";
 			Press(reg, "Register");
 		});
-		main.Show();
-		WaitFor(() => main.Visible && Open<RegForm>() == null && Nags == 1);
+		frmMain main = ShowMain();
+		Assert.Equal(1, Nags);
 		frmMain.ReadRegistration(out string email, out string key);
 		Assert.Equal(("user@example.com", "ABCD-EFGH-1234"), (email, key));
 
@@ -85,15 +84,11 @@ public class MainWindowTests : UiTest
 
 public class BrowseAndSelectTests : UiTest
 {
-	readonly frmMain main;
-	readonly ListView selected;
+	frmMain mainForm;
 	string jpg, png, gif, bmp, folder;
 
-	public BrowseAndSelectTests()
-	{
-		main = ShowMain();
-		selected = Get<ListView>(main, "listSelected");
-	}
+	frmMain main => mainForm ??= ShowMain();
+	ListView selected => Get<ListView>(main, "listSelected");
 
 	void MakeImages()
 	{
@@ -145,7 +140,9 @@ public class BrowseAndSelectTests : UiTest
 		Get<ListView>(main, "listImages").Items[1].Selected = true;
 		Assert.Equal("300 x 200", Get<Label>(main, "lblDim").Text);
 		Assert.Equal(new FileInfo(gif).Length + " bytes", Get<Label>(main, "lblSize").Text);
-		Assert.True(Near(Color.Lime, Center(Get<PictureBox>(main, "picturePreview").Image)));
+		Assert.True(Near(Color.Lime, OnScreen(Get<PictureBox>(main, "picturePreview"))));
+		Get<ListView>(main, "listImages").Items[0].Selected = true;
+		Assert.True(Near(Color.Red, OnScreen(Get<PictureBox>(main, "picturePreview"))));
 	}
 
 	[Fact]

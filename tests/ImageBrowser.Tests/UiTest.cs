@@ -31,8 +31,9 @@ public abstract class UiTest : IDisposable
 	/// <summary>Run once each, from the timer, when their condition holds.</summary>
 	readonly List<(Func<bool> when, Action then)> hooks = new();
 	readonly HashSet<Form> answered = new();
-	readonly System.Windows.Forms.Timer timer = new() { Interval = 20 };
-	readonly Control invoker = new();
+	readonly Dictionary<Form, DateTime> firstSeen = new();
+	System.Windows.Forms.Timer timer;
+	Control invoker;
 	Exception failure;
 
 	static UiTest()
@@ -45,15 +46,27 @@ public abstract class UiTest : IDisposable
 		Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Sample Vendor's zenvatec", false);
 		Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Image Processing Wizard", false);
 		Directory.CreateDirectory(Dir);
+	}
+
+	/// <summary>
+	/// Starts the timer on the thread that runs the test, which xunit may not have used for the
+	/// constructor; a Windows Forms timer ticks only on its own thread.
+	/// </summary>
+	void Begin()
+	{
+		if (timer != null)
+			return;
+		invoker = new Control();
 		invoker.CreateControl();
+		timer = new System.Windows.Forms.Timer { Interval = 20 };
 		timer.Tick += Tick;
 		timer.Start();
 	}
 
 	public virtual void Dispose()
 	{
-		timer.Dispose();
-		invoker.Dispose();
+		timer?.Dispose();
+		invoker?.Dispose();
 		foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 			f.Dispose();
 		Directory.Delete(Dir, true);
@@ -80,13 +93,20 @@ public abstract class UiTest : IDisposable
 					Messages.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
 					Press(f, MessageAnswers.Count > 0 ? MessageAnswers.Dequeue() : "OK");
 				});
-			else if (FileAnswers.Count > 0 && f.GetType().FullName.Contains("DialogForm"))
+			else if (FileAnswers.Count > 0 && f.GetType().FullName.Contains("DialogForm") && Settled(f))
 			{
 				string path = FileAnswers.Dequeue();
 				Answer(f, () =>
 				{
-					Controls<ComboBox>(f).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-					Controls<Button>(f).First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+					// Where the dialog shows a virtual folder, such as Desktop, a whole path does not
+					// open, and the user goes to the folder first.
+					foreach (string text in new[] { path, Path.GetDirectoryName(path), Path.GetFileName(path) })
+					{
+						if (f.DialogResult != DialogResult.None)
+							break;
+						Controls<ComboBox>(f).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = text;
+						Controls<Button>(f).First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+					}
 				});
 			}
 		}
@@ -98,10 +118,25 @@ public abstract class UiTest : IDisposable
 			}
 	}
 
+	/// <summary>
+	/// Mono's file dialog makes thumbnails on a thread of its own, and closing it before they
+	/// are done can hang it; a user takes a second to type, too.
+	/// </summary>
+	bool Settled(Form f)
+	{
+		if (!firstSeen.ContainsKey(f))
+			firstSeen[f] = DateTime.Now;
+		return DateTime.Now - firstSeen[f] > TimeSpan.FromSeconds(1);
+	}
+
 	void Answer(Form f, Action act)
 	{
 		answered.Add(f);
-		Later(act);
+		Later(() =>
+		{
+			try { act(); }
+			catch { f.Close(); throw; }
+		});
 	}
 
 	/// <summary>Runs act from the message queue, outside the timer's tick, keeping its failure.</summary>
@@ -114,7 +149,11 @@ public abstract class UiTest : IDisposable
 		}));
 	}
 
-	protected void When(Func<bool> when, Action then) => hooks.Add((when, then));
+	protected void When(Func<bool> when, Action then)
+	{
+		Begin();
+		hooks.Add((when, then));
+	}
 
 	/// <summary>Opens a modal form with open() and runs steps on it while it is up, then closes it.</summary>
 	protected void WithDialog<T>(Action open, Action<T> steps) where T : Form
@@ -207,6 +246,17 @@ public abstract class UiTest : IDisposable
 	protected static Color Center(Image image) =>
 		((Bitmap)image).GetPixel(image.Width / 2, image.Height / 2);
 
+	/// <summary>The colour that the screen shows at the middle of a control, as the user sees it.</summary>
+	protected static Color OnScreen(Control c)
+	{
+		c.FindForm().Refresh();
+		Application.DoEvents();
+		using Bitmap shot = new Bitmap(1, 1);
+		using (Graphics g = Graphics.FromImage(shot))
+			g.CopyFromScreen(c.PointToScreen(new Point(c.Width / 2, c.Height / 2)), Point.Empty, new Size(1, 1));
+		return shot.GetPixel(0, 0);
+	}
+
 	/// <summary>Selects a folder in the main window's tree, as a user opens it node by node.</summary>
 	protected static void SelectFolder(frmMain main, string path)
 	{
@@ -223,6 +273,7 @@ public abstract class UiTest : IDisposable
 	/// <summary>The main window as Main opens it, shown, with the reminder its tree brings closed.</summary>
 	protected frmMain ShowMain()
 	{
+		Begin();
 		frmMain main = new frmMain();
 		main.Show();
 		Application.DoEvents();
