@@ -1841,10 +1841,10 @@ namespace ImageProcessingWizard
 					fileName = fileName + options.addToFileName;
 				else
 					fileName = options.addToFileName + fileName;
-			// Example: P7080298.JPG with prefix "tn_" gives savePath\tn_P7080298.jpg. With adding
-			// turned off and savePath equal to the source folder, a .jpg input maps onto itself
-			// while Image.FromFile still holds it open.
-			string newFilePath = @savePath + @"\" + fileName + "." + extension;
+			// Example: P7080298.JPG with prefix "tn_" gives tn_P7080298.jpg inside savePath. With
+			// adding turned off and savePath equal to the source folder, a .jpg input maps onto
+			// itself while Image.FromFile still holds it open.
+			string newFilePath = Path.Combine(savePath, fileName + "." + extension);
 			return newFilePath;
 		}
 
@@ -2296,8 +2296,8 @@ namespace ImageProcessingWizard
 
 				// Source and target rows are both taken at height - y - 1, so each row lands at
 				// the same index; the loop only walks the rows backwards.
-				ptr0 = (IntPtr) ( (int) bmData1.Scan0 + ((height-y-1) * bmData1.Stride));
-				ptr1 = (IntPtr) ( (int) bmData2.Scan0 + ((bmData2.Height-y-1) * bmData2.Stride));
+				ptr0 = (IntPtr) ( (long) bmData1.Scan0 + ((height-y-1) * bmData1.Stride));
+				ptr1 = (IntPtr) ( (long) bmData2.Scan0 + ((bmData2.Height-y-1) * bmData2.Stride));
 
 				byte* p1 = (byte *) ptr0.ToPointer();
 				uint* p2 = (uint *) ptr1.ToPointer();
