@@ -227,14 +227,19 @@ public abstract class UiTest : IDisposable
 		((MenuItem)menu).PerformClick();
 	}
 
-	protected string MakeImage(string name, int width, int height, ImageFormat format, Color color)
+	/// <summary>Writes a picture of one colour, or of two with leftHalf on its left half.</summary>
+	protected string MakeImage(string name, int width, int height, ImageFormat format, Color color, Color? leftHalf = null)
 	{
 		string path = Path.Combine(Dir, name);
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		using (Bitmap b = new Bitmap(width, height))
 		{
 			using (Graphics g = Graphics.FromImage(b))
+			{
 				g.Clear(color);
+				if (leftHalf != null)
+					g.FillRectangle(new SolidBrush(leftHalf.Value), 0, 0, width / 2, height);
+			}
 			b.Save(path, format);
 		}
 		return path;

@@ -16,19 +16,7 @@ public class WizardTests : UiTest
 	public WizardTests() => output = Path.Combine(Dir, "out");
 
 	/// <summary>A 400 x 300 picture, red on its left half and blue on its right.</summary>
-	string MakePhoto(string name)
-	{
-		string path = MakeImage(name, 400, 300, ImageFormat.Jpeg, Color.Blue);
-		using (Bitmap b = new Bitmap(path))
-		{
-			using (Graphics g = Graphics.FromImage(b))
-				g.FillRectangle(Brushes.Red, 0, 0, 200, 300);
-			using Bitmap copy = new Bitmap(b);
-			b.Dispose();
-			copy.Save(path, ImageFormat.Jpeg);
-		}
-		return path;
-	}
+	string MakePhoto(string name) => MakeImage(name, 400, 300, ImageFormat.Jpeg, Color.Blue, Color.Red);
 
 	/// <summary>Opens the wizard with the main window's Process... on what select puts in the selection list.</summary>
 	void Wizard(Action<frmMain> select, Action<ZenvatecForm> steps)
