@@ -355,7 +355,12 @@ namespace ImageBrowser
 				// Centres the picture vertically between the toolbar and the status bar, e.g.
 				// bottom 50, top 532, height 400 gives (532+50-400+2)/2 = 92.
 				pictureBox1.Top = (statusBar1.Top + toolBar1.Bottom - scaledImage.Height + 2) / 2;
+				Image oldImage = pictureBox1.Image;
 				pictureBox1.Image = scaledImage;
+				if (oldImage != null)
+				{
+					oldImage.Dispose();
+				}
 				if (bRecalcLayout)
 				{
 					CenterToScreen();
@@ -363,11 +368,12 @@ namespace ImageBrowser
 			}
 			catch (Exception exc)
 			{
-				exc.ToString();
+				MessageBox.Show(this, exc.Message, "File Open Error");
 			}
 			finally
 			{
-				// Only the loaded original is disposed; the picture box keeps scaledImage.
+				// Only the loaded original is disposed here; the picture box keeps scaledImage
+				// and the one it replaces was disposed above.
 				if (image != null)
 				{
 					image.Dispose();
@@ -660,6 +666,7 @@ namespace ImageBrowser
 
 				// Then, print the image at the top left corner of the print area
 				ev.Graphics.DrawImage(scaledImage, left, top);
+				scaledImage.Dispose();
 				// Always prints a single page.
 				ev.HasMorePages = false;
 			}

@@ -838,7 +838,12 @@ namespace ImageBrowser
 					Size size = picturePreview.Size;
 					lblDim.Text = image.Width.ToString() + " x " + image.Height.ToString();
 					lblSize.Text = fi.Length.ToString() + " bytes";
+					Image oldPreview = picturePreview.Image;
 					picturePreview.Image = ResizeImage(image, size, true);
+					if (oldPreview != null)
+					{
+						oldPreview.Dispose();
+					}
 				} 
 				catch (Exception)
 				{
@@ -916,6 +921,13 @@ namespace ImageBrowser
 			catch (Exception)
 			{
 			} 
+			finally
+			{
+				if (gr != null)
+				{
+					gr.Dispose();
+				}
+			}
 			return dstImage;
 		}
 
@@ -1121,8 +1133,10 @@ namespace ImageBrowser
 					string[] line = item.Split(new char[]{'\t'});
 					// The drag text holds one entry per line as a type code, a tab and a path.
 					// Code 1 is a folder from the tree, added recursively. Code 2 is a file from
-					// the thumbnail list. Any other code is ignored. A line without a number
-					// before the tab, or without a tab, throws here.
+					// the thumbnail list. Any other code is ignored, and so is a line without a
+					// tab, such as text dragged from another program.
+					if(line.Length < 2 || (line[0] != "1" && line[0] != "2"))
+						continue;
 					int nType = Convert.ToInt32(line[0]);
 					string sPath = line[1];
 
@@ -1206,6 +1220,7 @@ namespace ImageBrowser
 			{
 				image = Image.FromFile(fileName);
 				s = image.Size;
+				image.Dispose();
 			}
 			catch(Exception)
 			{

@@ -213,6 +213,9 @@ public class BrowseAndSelectTests : UiTest
 			Assert.Equal(DragDropEffects.Copy, e.Effect);
 			Raise(selected, "OnDragDrop", e);
 		}
+		// Plain text from another program: a line without a type code, and one without a tab.
+		DragEventArgs plain = new DragEventArgs(new DataObject("a\tb\nplain text"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+		Raise(selected, "OnDragDrop", plain);
 
 		Assert.Equal(new[] { jpg, gif, folder }, selected.Items.Cast<ListViewItem>().Select(i => i.Text));
 		Assert.Equal("3 files", Row(2)[2]);

@@ -48,7 +48,9 @@ public class ViewerTests : UiTest
 		{
 			ClickToolbar(v, "Previous");
 			Assert.Equal(big, v.file);
+			Image shown = Picture(v).Image;
 			ClickToolbar(v, "Next");
+			Assert.Throws<ArgumentException>(() => shown.Width);
 			Assert.Equal(new[] { "2/3", "300 x 200" }, Status(v).Take(2));
 			Raise(v, "OnKeyDown", new KeyEventArgs(Keys.PageDown));
 			Assert.Equal(png, v.file);
