@@ -2050,10 +2050,12 @@ namespace ImageProcessingWizard
 
 		private void btnStart_Click(object sender, System.EventArgs e)
 		{
+			// A click during Application.DoEvents re-enters this handler while bRunning is
+			// true. That branch only clears the flag, which the loops in ProcessFiles and
+			// ProcessFolder watch, and leaves the finally below to the run it stops.
+			bool bStopClick = this.bRunning;
 			try
 			{
-				// A click during Application.DoEvents re-enters this handler while bRunning is
-				// true. That branch only clears the flag, which the loops in ProcessFolder watch.
 				if (this.bRunning)
 				{
 					this.bRunning = false;
@@ -2080,12 +2082,16 @@ namespace ImageProcessingWizard
 			}
 			finally
 			{
-				// Runs after cancellation, errors and validation returns alike, so the completion
-				// message always appears.
-				bRunning = false;
-				btnStart.Text = "Start";
-				lblStatus.Text = "Processing Complete.";
-				MessageBox.Show(this, "Processing Complete.");
+				// Runs once the run ends after cancellation, errors and validation returns alike, so
+				// the completion message always appears; a cancelled run keeps its status line.
+				if (!bStopClick)
+				{
+					if (bRunning)
+						lblStatus.Text = "Processing Complete.";
+					bRunning = false;
+					btnStart.Text = "Start";
+					MessageBox.Show(this, "Processing Complete.");
+				}
 			}
 		}
 
@@ -2211,6 +2217,9 @@ namespace ImageProcessingWizard
 			long nFiles = 0;
 			foreach (ListViewItem item in listSelected.Items)
 			{
+				// Stop takes effect between items too, so listed files are cancelled as well.
+				if (!this.bRunning)
+					break;
 				// Every item's Tag must hold a boxed FileOrFolderInfo; the unboxing cast throws
 				// otherwise.
 				FileOrFolderInfo scanInfo = (FileOrFolderInfo)item.Tag;
@@ -2343,6 +2352,9 @@ namespace ImageProcessingWizard
 			{
 
 
+				Image img0 = null;
+				Image img1 = null;
+				Graphics gra1 = null;
 				try
 				{
 					// set status bar
@@ -2352,7 +2364,7 @@ namespace ImageProcessingWizard
 					Application.DoEvents();
 
 					// read image
-					Image img0 = Image.FromFile(readPath);
+					img0 = Image.FromFile(readPath);
 
 					// 22/05/2003 FIX: when (grayscale) image has indexed pixelformat, 
 					// we have to convert it to RGBA
@@ -2363,7 +2375,9 @@ namespace ImageProcessingWizard
 					// 32bpp ARGB first.
 					if (pf == PixelFormat.Format8bppIndexed)
 					{
+						Image imgIndexed = img0;
 						img0 = (Image) UnpackIndexedImage((Bitmap) img0);
+						imgIndexed.Dispose();
 					}
 
 					// determine sizes
@@ -2525,8 +2539,8 @@ namespace ImageProcessingWizard
 					string writePath = BuildNewFilePath(readPath, savePath, options);
 
 					// create new image where to draw
-					Image img1 = new Bitmap(writeSize.Width, writeSize.Height, img0.PixelFormat);
-					Graphics gra1 = Graphics.FromImage(img1);
+					img1 = new Bitmap(writeSize.Width, writeSize.Height, img0.PixelFormat);
+					gra1 = Graphics.FromImage(img1);
 
 					// set algorithms: to get SMOOTH, colors should vary gradually
 					gra1.SmoothingMode = smoothingValues[selSmoothing.SelectedIndex];
@@ -2564,11 +2578,15 @@ namespace ImageProcessingWizard
 							// The shadow is the same text in black, 2 pixels right and down. It is
 							// drawn first so the coloured text covers it.
 							Point wmkPos1 = new Point(wmkPos.X + 2, wmkPos.Y + 2);
+							SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(transparency, 0, 0, 0));
 							gra1.DrawString(options.watermark.text, options.watermark.font,
-								new SolidBrush(Color.FromArgb(transparency, 0, 0, 0)), new Rectangle(wmkPos1, wmkTextSize));
+								shadowBrush, new Rectangle(wmkPos1, wmkTextSize));
+							shadowBrush.Dispose();
 						}
+						SolidBrush textBrush = new SolidBrush(Color.FromArgb(transparency, options.watermark.color));
 						gra1.DrawString(options.watermark.text, options.watermark.font,
-							new SolidBrush(Color.FromArgb(transparency, options.watermark.color)), new Rectangle(wmkPos, wmkTextSize));
+							textBrush, new Rectangle(wmkPos, wmkTextSize));
+						textBrush.Dispose();
 					}
 					else if (options.watermark.type == WatermarkType.Image)
 					{
@@ -2600,6 +2618,8 @@ namespace ImageProcessingWizard
 
 							Rectangle rect = new Rectangle(wmkPos, wmkSize);
 							gra1.DrawImage(img2, rect, 0, 0, img2.Width, img2.Height, GraphicsUnit.Pixel, attribs);
+							img2.Dispose();
+							attribs.Dispose();
 						}
 					}
 
@@ -2612,10 +2632,6 @@ namespace ImageProcessingWizard
 					// get codec suitable for selected format encoding to be able to properly save result
 					ImageCodecInfo jpegCodec = GetImageCodec(options.format);
 					img1.Save(writePath, jpegCodec, encoderParams);
-
-					gra1.Dispose();
-					img1.Dispose();
-					img0.Dispose();
 				}
 				catch (Exception ex)
 				{
@@ -2623,6 +2639,15 @@ namespace ImageProcessingWizard
 					// next file.
 					ListViewItem item = this.listMessages.Items.Add(readPath);
 					item.SubItems.Add(ex.Message);
+				}
+				finally
+				{
+					if (gra1 != null)
+						gra1.Dispose();
+					if (img1 != null)
+						img1.Dispose();
+					if (img0 != null)
+						img0.Dispose();
 				}
 			}
 			finally

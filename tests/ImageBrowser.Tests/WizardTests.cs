@@ -260,9 +260,19 @@ public class WizardTests : UiTest
 	public void W8_Stop_cancels_between_files()
 	{
 		string folder = null;
+		string[] files = new string[10];
 		for (int i = 0; i < 10; i++)
+		{
 			folder = Path.GetDirectoryName(MakeImage("in/" + i + ".jpg", 1600, 1200, ImageFormat.Jpeg, Color.Red));
-		Wizard(main => Call(main, "AddFolderToSelectedList", folder, false), w =>
+			files[i] = MakeImage("files/f" + i + ".jpg", 1600, 1200, ImageFormat.Jpeg, Color.Red);
+		}
+		// The folder's files come first; the listed files after it are not processed either.
+		Wizard(main =>
+		{
+			Call(main, "AddFolderToSelectedList", folder, false);
+			foreach (string file in files)
+				Call(main, "AddFileToSelectedList", file);
+		}, w =>
 		{
 			Button start = C<Button>(w, "btnStart");
 			When(() => start.Text == "Stop" && Directory.Exists(output) && Directory.GetFiles(output).Length > 0, () => start.PerformClick());
