@@ -2050,12 +2050,12 @@ namespace ImageProcessingWizard
 
 		private void btnStart_Click(object sender, System.EventArgs e)
 		{
-			// A click during Application.DoEvents re-enters this handler while bRunning is
-			// true. That branch only clears the flag, which the loops in ProcessFiles and
-			// ProcessFolder watch, and leaves the finally below to the run it stops.
+			// A Stop click leaves the finally below to the run it stops.
 			bool bStopClick = this.bRunning;
 			try
 			{
+				// A click during Application.DoEvents re-enters this handler while bRunning is
+				// true. That branch only clears the flag, which the loops in ProcessFolder watch.
 				if (this.bRunning)
 				{
 					this.bRunning = false;
