@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
@@ -31,7 +30,7 @@ namespace ImageBrowser
 		private bool bLoading;
 		private static DateTime startTime;
 		public static bool bStopSplash;
-		private ManualResetEvent event1 = new ManualResetEvent(true);
+		private ManualResetEvent loadListImagesDone = new ManualResetEvent(true);
 		private Hashtable iconsDictionary = new Hashtable();
 
 		public frmMain()
@@ -741,14 +740,14 @@ namespace ImageBrowser
 
 					FileInfo fi = new FileInfo(files[f]);
 					string sFile = fi.Name;
-					string sTag = fi.FullName;
+					string sPath = fi.FullName;
 					ListViewItem lvi = new ListViewItem(sFile);
  					lvi.Tag = fi;
 					listImages.Items.Add(lvi);
 
 					// Gets -1 when the file cannot be read or resized, so the item shows without a
 					// thumbnail.
-					lvi.ImageIndex = AddImageToImageList(browserImageList, sTag);
+					lvi.ImageIndex = AddImageToImageList(browserImageList, sPath);
 					progressBar1.Value = f+1;
 				}
 			}
@@ -763,15 +762,15 @@ namespace ImageBrowser
 			ThreadStart myThreadDelegate = new ThreadStart(LoadListImagesThreadFn);
 			Thread thread = new Thread(myThreadDelegate);
 			thread.SetApartmentState(ApartmentState.STA);
-			// event1 starts signaled. Resetting it before Start makes waiters block until the
-			// thread function sets it.
-			event1.Reset();
+			// loadListImagesDone starts signaled. Resetting it before Start makes waiters block
+			// until the thread function sets it.
+			loadListImagesDone.Reset();
 			thread.Start();
 		}
 
 		private void LoadListImagesThreadFn()
 		{
-			event1.Set();
+			loadListImagesDone.Set();
 		}
 
 		static private int AddImageToImageList(ImageList il, string fileName)
