@@ -656,7 +656,6 @@ namespace ImageBrowser
 			try
 			{
 				origImage = Image.FromFile(file);
-				Size s = origImage.Size;
 
 				// First, resize the image so that it's the same size as the print area
 				Size sz = new Size();
