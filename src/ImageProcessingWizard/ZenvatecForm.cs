@@ -258,9 +258,9 @@ namespace ImageProcessingWizard
 					key4 = key2.CreateSubKey("Watermark");
 					key4.SetValue("Type", (int)(this.watermark.type));
 					key4.SetValue("Position", (int)(this.watermark.position));
-					key4.SetValue("MarginH", (int)(this.watermark.marginH));
-					key4.SetValue("MarginV", (int)(this.watermark.marginV));
-					key4.SetValue("Transparency", (int)(this.watermark.transparency));
+					key4.SetValue("MarginH", this.watermark.marginH);
+					key4.SetValue("MarginV", this.watermark.marginV);
+					key4.SetValue("Transparency", this.watermark.transparency);
 					key4.SetValue("Text", this.watermark.text);
 					key4.SetValue("FontName", this.watermark.font.Name);
 					key4.SetValue("FontSize", this.watermark.font.Size);
@@ -1499,7 +1499,7 @@ namespace ImageProcessingWizard
 			this.Name = "ZenvatecForm";
 			this.ShowInTaskbar = false;
 			this.Text = "zenvatec - Processing";
-			this.Load += new System.EventHandler(this.MainForm_Load);
+			this.Load += new System.EventHandler(this.ZenvatecForm_Load);
 			this.mainTab.ResumeLayout(false);
 			this.tabPage4.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.trackQuality)).EndInit();
@@ -1520,7 +1520,7 @@ namespace ImageProcessingWizard
 		/// Restores the controls from the saved options. Items must be added to each combo before
 		/// its SelectedIndex is set.
 		/// </summary>
-		private void MainForm_Load(object sender, System.EventArgs e)
+		private void ZenvatecForm_Load(object sender, System.EventArgs e)
 		{
 			// load options from registry
 			options.Load(APP_REGISTRY_KEY);
@@ -1686,12 +1686,12 @@ namespace ImageProcessingWizard
 
 				txtAddToFileName.Enabled = true;
 				selAddToFilename.Enabled = true;
-				string prefixsuffix = txtAddToFileName.Text;
-				string prefixsuffix1 = selAddToFilename.Text;
-				if (prefixsuffix1.ToLower() == "prefix")
-					path = prefixsuffix + path;
-				else if (prefixsuffix1.ToLower() == "suffix")
-					path = path + prefixsuffix;
+				string textToAdd = txtAddToFileName.Text;
+				string prefixOrSuffix = selAddToFilename.Text;
+				if (prefixOrSuffix.ToLower() == "prefix")
+					path = textToAdd + path;
+				else if (prefixOrSuffix.ToLower() == "suffix")
+					path = path + textToAdd;
 			}
 			else
 			{
@@ -1740,8 +1740,7 @@ namespace ImageProcessingWizard
 
 		private void UpdateQuality()
 		{
-			int qual = trackQuality.Value; 
-			lblQuality.Text = qual.ToString();
+			lblQuality.Text = trackQuality.Value.ToString();
 		}
 
 
@@ -1923,8 +1922,7 @@ namespace ImageProcessingWizard
 
 		private void UpdateWatermarkTransparency()
 		{
-			int trans = trackWatermarkTransparency.Value;
-			lblWatermarkTransparency.Text = trans.ToString();
+			lblWatermarkTransparency.Text = trackWatermarkTransparency.Value.ToString();
 		}
 
 		private void btnWatermarkFont_Click(object sender, System.EventArgs e)
@@ -2376,7 +2374,7 @@ namespace ImageProcessingWizard
 					if (pf == PixelFormat.Format8bppIndexed)
 					{
 						Image imgIndexed = img0;
-						img0 = (Image) UnpackIndexedImage((Bitmap) img0);
+						img0 = UnpackIndexedImage((Bitmap) img0);
 						imgIndexed.Dispose();
 					}
 
@@ -2451,7 +2449,6 @@ namespace ImageProcessingWizard
 						{
 							// get factor
 							float d = (float) options.size.Width / (float) readSize.Width; 
-							float r = d;
 							if (options.aspect == Aspect.Crop)
 							{
 								// crop excess
@@ -2462,7 +2459,7 @@ namespace ImageProcessingWizard
 							else
 							{
 								// recalc height
-								writeSize.Height = (int) Math.Round(readSize.Height * r);
+								writeSize.Height = (int) Math.Round(readSize.Height * d);
 								drawSize = writeSize;
 							}
 						}
@@ -2484,7 +2481,6 @@ namespace ImageProcessingWizard
 						{
 							// get factor
 							float d = (float) options.size.Height / (float) readSize.Height; 
-							float r = d;
 							if (options.aspect == Aspect.Crop)
 							{
 								// crop excess
@@ -2495,7 +2491,7 @@ namespace ImageProcessingWizard
 							else
 							{
 								// recalc width
-								writeSize.Width = (int) Math.Round(readSize.Width * r);
+								writeSize.Width = (int) Math.Round(readSize.Width * d);
 								drawSize = writeSize;
 							}
 						}
